@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ClearPlayerPrefs : MonoBehaviour
+{
+	
+	void Start()
+    {
+        PlayerPrefs.DeleteAll();
+    }
+	
+	void Update()
+    {
+		
+	}
+}
