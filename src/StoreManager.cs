@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class StoreManager : MonoBehaviour
 {
+    public const string RemoveAdsSKU = "gemtrix_removeads";
+
     public bool BillingLive;
 
     public string[] PurchaseSKUs;
@@ -94,7 +96,7 @@ public class StoreManager : MonoBehaviour
 
     public void HandleCompletedPurchase(string purchaseId)
     {
-        if (purchaseId == "gemtrix_removeads")
+        if (purchaseId == RemoveAdsSKU)
         {
             ShowDebugText("ADS SUCCESSFULLY REMOVED!");
             PlayerPrefs.SetInt("NoAds", 1);
@@ -105,7 +107,7 @@ public class StoreManager : MonoBehaviour
     public void RemoveAds()
     {
         ShowDebugText("Clicked button.");
-        GoogleIAB.purchaseProduct("gemtrix_removeads");
+        GoogleIAB.purchaseProduct(RemoveAdsSKU);
     }
     #endregion
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIManager : MonoBehaviour
+{
+    public GameObject GameOverPanel;
+
+    public void GameOver()
+    {
+        this.GameOverPanel.SetActive(true);
+    }
+}
