@@ -190,6 +190,7 @@ public static class Host
         Button("right", game.gameObject, game.MoveRight);
         Button("drop", game.gameObject, game.Drop);
         Button("hold", game.HoldButton.gameObject, game.Hold);
+        Button("pause", ui.gameObject, ui.Pause);
         Button("menu", ui.GameOverPanel, () => menu.GoToScene("Main Menu"));
     }
 }

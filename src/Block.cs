@@ -131,7 +131,7 @@ public class Block : MonoBehaviour
 
     public void MoveLeft()
     {
-        if(this.GridX > 1)
+        if(this.GridX > 0)
         {
             this.MoveToGridLoc(this.GridX - 1, this.GridY, true);
         }

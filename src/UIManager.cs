@@ -8,4 +8,10 @@ public class UIManager : MonoBehaviour
     {
         this.GameOverPanel.SetActive(true);
     }
+
+    public void Pause()
+    {
+        GameManager gameManager = GameObject.Find("Game Manager").GetComponent<GameManager>();
+        gameManager.Paused = !gameManager.Paused;
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,23 @@ public abstract class HostTest
     }
 
     protected static GameManager Game => GameObject.Find("Game Manager").GetComponent<GameManager>();
+
+    // The newest gem, the one that falls.
+    protected static Block Falling => UnityEngine.Object.FindObjectsOfType<Block>().Last();
+
+    // Gives the falling gem a value, as if it had come so, makes the moves and lets it rest.
+    protected static Block Land(char value, params string[] moves)
+    {
+        Block gem = Falling;
+        gem.SetValue(value);
+        Run(moves);
+        while (!gem.Fallen)
+        {
+            Run("wait 0.1");
+        }
+        Run("wait 0.2");
+        return gem;
+    }
 
     protected static void Run(params string[] commands)
     {
