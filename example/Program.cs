@@ -19,6 +19,9 @@ public static class Host
     // Each button: the object that holds it, and the public method that its click calls.
     static readonly Dictionary<string, (GameObject Holder, Action Click)> Buttons = new Dictionary<string, (GameObject, Action)>();
 
+    // Whether the last frame opened a scene.
+    static bool opened;
+
     static Host()
     {
         Screen.width = 480;
@@ -69,9 +72,9 @@ public static class Host
         {
             Console.WriteLine("No such command here: " + line);
         }
-        string scene = Application.loadedLevelName;
+        opened = false;
         StandIn.Frame(FrameLength, click);
-        if (scene != Application.loadedLevelName)
+        if (opened)
         {
             StandIn.Frame(FrameLength);
         }
@@ -115,6 +118,7 @@ public static class Host
     static void Build(string scene)
     {
         Buttons.Clear();
+        opened = true;
         switch (scene)
         {
             case "Splash":

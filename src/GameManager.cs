@@ -37,10 +37,7 @@ public class GameManager : MonoBehaviour
             this.BlockSprites = this.AltBlockSprites;
         }
 
-        if(PlayerPrefs.GetInt("MuteAudio") == 1)
-        {
-            AudioListener.pause = true;
-        }
+        AudioListener.pause = PlayerPrefs.GetInt("MuteAudio") == 1;
 
         Camera.main.orthographicSize = Screen.height / 2;
 

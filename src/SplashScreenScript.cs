@@ -13,11 +13,10 @@ public class SplashScreenScript : MonoBehaviour {
 	public string[] AdScenes;
 	void NextScene()
 	{
-		// An empty AdScenes array fails here, even when NoAds is set.
-		var level = AdScenes[Random.Range(0, AdScenes.Length)];
-		if (PlayerPrefs.GetInt("NoAds") == 1)
+		var level = SkipScene;
+		if (PlayerPrefs.GetInt("NoAds") != 1)
 		{
-			level = SkipScene;
+			level = AdScenes[Random.Range(0, AdScenes.Length)];
 		}
 		Application.LoadLevel(level);
 	}
