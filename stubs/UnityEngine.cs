@@ -141,19 +141,11 @@ namespace UnityEngine
             }
         }
 
-        // Calls a message without parameters, found whether private or public; like the engine,
-        // logs what it throws and goes on.
+        // Calls a message without parameters, found whether private or public.
         internal void Send(string message)
         {
             MethodInfo method = this.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            try
-            {
-                method?.Invoke(this, null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
-            }
+            StandIn.Guard(() => method?.Invoke(this, null));
         }
     }
 
@@ -177,6 +169,20 @@ namespace UnityEngine
 
         // Builds the scene of the given name when Application.LoadLevel opens it.
         public static Action<string> BuildScene;
+
+        // Like the engine, logs what a script throws and goes on.
+        internal static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Exception thrown = e is TargetInvocationException ? e.InnerException : e;
+                Debug.Log(thrown.GetType().Name + ": " + thrown.Message);
+            }
+        }
 
         internal static List<GameObject> Live() => objects.Where(o => o.active && !o.destroyed).ToList();
 
@@ -221,14 +227,17 @@ namespace UnityEngine
             time += deltaTime;
             List<Action> later = nextFrame.ToList();
             nextFrame.Clear();
-            later.ForEach(action => action());
+            later.ForEach(Guard);
             MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
             {
                 behaviour.started = true;
                 behaviour.Send("Start");
             }
-            input?.Invoke();
+            if (input != null)
+            {
+                Guard(input);
+            }
             foreach (MonoBehaviour behaviour in behaviours.Where(b => b))
             {
                 behaviour.Send("Update");
