@@ -38,11 +38,12 @@ public class StoreTests : HostTest
     [Fact]
     public void ClearPrefsDeletesEverySavedPref()
     {
-        foreach (string key in new[] { "HighScore", "AltGems", "MuteAudio", "NoAds" })
+        string[] keys = { "HighScore", "AltGems", "MuteAudio", "NoAds" };
+        foreach (string key in keys)
         {
             PlayerPrefs.SetInt(key, 1);
         }
         Run("load Clear Prefs");
-        Assert.All(new[] { "HighScore", "AltGems", "MuteAudio", "NoAds" }, key => Assert.Equal(0, PlayerPrefs.GetInt(key)));
+        Assert.All(keys, key => Assert.Equal(0, PlayerPrefs.GetInt(key)));
     }
 }
