@@ -110,6 +110,16 @@ public static class Host
         Buttons[command] = (holder, click);
     }
 
+    // A prefab with a sprite and the given script, kept out of the scene.
+    static GameObject SpritePrefab<T>(string name) where T : Component, new()
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<T>();
+        StandIn.Prefab(prefab);
+        return prefab;
+    }
+
     static Sprite[] Sprites(string prefix)
     {
         return "ABCDEFG".Select(letter => new Sprite { name = prefix + letter }).ToArray();
@@ -164,14 +174,8 @@ public static class Host
     {
         Add<Camera>("Main Camera").transform.position = new Vector3(0, 0, -10);
         GameManager game = Add<GameManager>("Game Manager");
-        game.BlockPrefab = new GameObject("Block");
-        game.BlockPrefab.AddComponent<SpriteRenderer>();
-        game.BlockPrefab.AddComponent<Block>();
-        StandIn.Prefab(game.BlockPrefab);
-        game.BlockAnimationPrefab = new GameObject("Block Animation");
-        game.BlockAnimationPrefab.AddComponent<SpriteRenderer>();
-        game.BlockAnimationPrefab.AddComponent<BlockAnimation>();
-        StandIn.Prefab(game.BlockAnimationPrefab);
+        game.BlockPrefab = SpritePrefab<Block>("Block");
+        game.BlockAnimationPrefab = SpritePrefab<BlockAnimation>("Block Animation");
         game.BlockSprites = Sprites("");
         game.AltBlockSprites = Sprites("Alternative ");
         game.Previews = Enumerable.Range(1, 3).Select(i => Add<Image>("Preview " + i).gameObject.AddComponent<Preview>()).ToArray();
