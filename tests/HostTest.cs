@@ -24,7 +24,7 @@ public abstract class HostTest
     protected static Block Falling => UnityEngine.Object.FindObjectsOfType<Block>().Last();
 
     // Gives the falling gem a value, as if it had come so, makes the moves and lets it rest.
-    protected static Block Land(char value, params string[] moves)
+    protected static void Land(char value, params string[] moves)
     {
         Block gem = Falling;
         gem.SetValue(value);
@@ -34,7 +34,6 @@ public abstract class HostTest
             Run("wait 0.1");
         }
         Run("wait 0.2");
-        return gem;
     }
 
     protected static void Run(params string[] commands)
