@@ -48,7 +48,7 @@ public class Block : MonoBehaviour
         get
         {
             float distance = (transform.position - Camera.main.transform.position).z;
-            return Camera.main.ViewportToWorldPoint(new Vector3(0, 1, distance)).x;
+            return Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distance)).y;
         }
     }
 

@@ -190,6 +190,10 @@ public class GameManager : MonoBehaviour
                         lineCount = 0;
                         overMinimum = new List<GameObject>();
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
             }
             else
@@ -198,6 +202,10 @@ public class GameManager : MonoBehaviour
                 {
                     lineCount = 0;
                     overMinimum = new List<GameObject>();
+                }
+                else
+                {
+                    break;
                 }
             }
         }
@@ -235,6 +243,10 @@ public class GameManager : MonoBehaviour
                     {
                         lineCount = 0;
                         overMinimum = new List<GameObject>();
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }

@@ -89,6 +89,31 @@ public class GameTests : HostTest
     }
 
     [Fact]
+    public void ALineEndsAtTheFirstGemThatIsNotAlike()
+    {
+        Run("load Game", "wait 0.5");
+        Land('B', "d", "d");
+        Land('C', "d");
+        Land('B', "a");
+        Land('B', "a", "a");
+        Land('B');
+        Assert.Equal(6, Game.Score);
+        Assert.Equal('B', Game.Grid[5, 0].GetComponent<Block>().Value);
+        // Column 3 gets three A's when a cleared row lets two of them fall, then an E and an A.
+        Land('A');
+        Land('D');
+        Land('D', "d");
+        Land('A');
+        Land('A');
+        Land('D', "d", "d");
+        Land('E');
+        Land('A');
+        Assert.Equal(15, Game.Score);
+        Run("wait 4");
+        Assert.Equal("EA", string.Concat(Enumerable.Range(0, 2).Select(row => Game.Grid[3, row].GetComponent<Block>().Value)));
+    }
+
+    [Fact]
     public void HoldKeepsTheGemAndBringsTheNextOrTheHeldOne()
     {
         Run("load Game", "wait 0.5");
