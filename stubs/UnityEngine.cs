@@ -366,7 +366,6 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
         public Vector3 size;
     }
 
@@ -419,7 +418,7 @@ namespace UnityEngine
         public Color color = new Color(1, 1, 1, 1);
 
         // A sprite one unit wide, times the scale.
-        public Bounds bounds => new Bounds { center = this.transform.position, size = new Vector3(this.transform.localScale.x, this.transform.localScale.y) };
+        public Bounds bounds => new Bounds { size = new Vector3(this.transform.localScale.x, this.transform.localScale.y) };
     }
 
     public static class AudioListener
